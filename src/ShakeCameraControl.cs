@@ -1,0 +1,28 @@
+using UnityEngine;
+using System.Collections;
+
+public class ShakeCameraControl : MonoBehaviour {
+	public static ShakeCameraControl Instace;
+	
+	// Use this for initialization
+	void Start () {
+		Instace = this;
+	}
+	
+	/// <summary>
+	/// Stopping by name first restarts the shake instead of stacking two loops.
+	/// </summary>
+	public void Shake(){
+		enabled = true;
+		StopCoroutine ("SkakeLoop");
+		StartCoroutine ("SkakeLoop");
+	}
+	IEnumerator SkakeLoop(){
+		for(int i = 0; i < 10; i++){
+			// Jitters up to 0.06 around a fixed (0,0,-10), so the camera always ends off centre by
+			// the last offset.
+			transform.position = new Vector3(0,0,-10)+new Vector3(Random.Range(-0.06f,0.06f), Random.Range(-0.06f,0.06f),0);
+			yield return new WaitForSeconds(0.01f);
+		}
+	}
+}
