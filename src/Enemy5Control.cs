@@ -15,6 +15,7 @@ public class Enemy5Control : EnemyControl
     
     void Start()
     {
+        _hp = hp;
         Jump();
     }
 
