@@ -62,7 +62,7 @@ namespace UnityEngine
         public static void Step()
         {
             Physics2D.Step(frame * Time.timeScale);
-            List<MonoBehaviour> scripts = Active().SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
+            MonoBehaviour[] scripts = Object.FindObjectsOfType<MonoBehaviour>();
             foreach (MonoBehaviour m in scripts.Where(m => m.enabled && !m.started && m.gameObject.activeInHierarchy))
             {
                 m.started = true;
@@ -89,10 +89,10 @@ namespace UnityEngine
                 else if (!t.Resume())
                     timers.Remove(t);
             }
-            foreach (Animator a in Active().Select(o => o.GetComponent<Animator>()).Where(a => a != null && a.enabled))
+            foreach (Animator a in Object.FindObjectsOfType<Animator>().Where(a => a.enabled))
                 a.Step(frame * (a.updateMode == AnimatorUpdateMode.UnscaledTime ? 1 : Time.timeScale));
             Camera main = Camera.main;
-            foreach (Renderer r in Active().Select(o => o.GetComponent<Renderer>()).Where(r => r != null && main != null))
+            foreach (Renderer r in Object.FindObjectsOfType<Renderer>().Where(r => main != null))
             {
                 bool visible = r.visible;
                 r.visible = main.Sees(r.transform.position);
@@ -118,8 +118,6 @@ namespace UnityEngine
             foreach (Transform child in o.transform.children.ToArray())
                 Doom(child.gameObject);
         }
-
-        internal static GameObject[] Active() => objects.Where(o => o.activeInHierarchy).ToArray();
 
         /// <summary>Awake (once) and OnEnable on each component of the hierarchy now active.</summary>
         internal static void Activate(GameObject o)
