@@ -102,7 +102,7 @@ public class Enemy1Control : EnemyControl {
 
         // Half width is orthographicSize times aspect. For example, size 5 and aspect 16/9 give
         // 8.89, so x stays in [-8.39, 8.39].
-        transform.position = new Vector3(Mathf.Clamp(transform.position.x, -Camera.main.orthographicSize * Camera.main.aspect + 0.5f, Camera.main.orthographicSize * Camera.main.aspect - 0.5f), transform.position.y, transform.position.x);
+        transform.position = new Vector3(Mathf.Clamp(transform.position.x, -Camera.main.orthographicSize * Camera.main.aspect + 0.5f, Camera.main.orthographicSize * Camera.main.aspect - 0.5f), transform.position.y, transform.position.z);
     }
 
     void Idle()

@@ -99,7 +99,7 @@ public class Enemy3Control : EnemyControl {
             }
         }
 
-        transform.position = new Vector3(Mathf.Clamp(transform.position.x, -Camera.main.orthographicSize * Camera.main.aspect + 0.5f, Camera.main.orthographicSize * Camera.main.aspect - 0.5f), transform.position.y, transform.position.x);
+        transform.position = new Vector3(Mathf.Clamp(transform.position.x, -Camera.main.orthographicSize * Camera.main.aspect + 0.5f, Camera.main.orthographicSize * Camera.main.aspect - 0.5f), transform.position.y, transform.position.z);
     }
 
     void RunToPlayer()

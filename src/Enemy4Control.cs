@@ -127,7 +127,7 @@ public class Enemy4Control : EnemyControl
         // Keeps the enemy 0.5 inside the visible half-width, which is orthographicSize * aspect.
         transform.position = new Vector3(
             Mathf.Clamp(transform.position.x, -Camera.main.orthographicSize * Camera.main.aspect + 0.5f,
-                Camera.main.orthographicSize * Camera.main.aspect - 0.5f), transform.position.y, transform.position.x);
+                Camera.main.orthographicSize * Camera.main.aspect - 0.5f), transform.position.y, transform.position.z);
     }
     
     private void Jump(int dir)

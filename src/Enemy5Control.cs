@@ -150,11 +150,6 @@ public class Enemy5Control : EnemyControl
     {
         if (col.gameObject.tag == "ground")
         {
-            if (stt == status.hitfinal)
-            {
-                OutHit();
-                _rig.velocity = Vector2.zero;
-            }
             if (_isJump == true)
             {
                 _isJump = false;
@@ -173,6 +168,11 @@ public class Enemy5Control : EnemyControl
 						Attack();
 					}
 				}
+            }
+            if (stt == status.hitfinal)
+            {
+                _rig.velocity = Vector2.zero;
+                OutHit();
             }
         }
     }

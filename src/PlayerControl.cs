@@ -137,9 +137,10 @@ public class PlayerControl : MonoBehaviour {
 	}
 	public void Attack(){
 		if(_stt == status.run || _stt == status.idle || _stt == status.attack){
-			// _isAttack is never set true here, so each press restarts the next combo clip; a
-			// state named "attack"+CountAttack must exist.
+			// A press counts once the clip's ChangIsAttack event has passed; a state named
+			// "attack"+CountAttack must exist.
 			if(!_isAttack){
+				_isAttack = true;
 				AudioControl.Instance.OpenSound("PlayAttack");
 				CountAttack++;
 				_ani.Play("attack"+CountAttack,0,0);

@@ -19,10 +19,10 @@ public class ShakeCameraControl : MonoBehaviour {
 	}
 	IEnumerator SkakeLoop(){
 		for(int i = 0; i < 10; i++){
-			// Jitters up to 0.06 around a fixed (0,0,-10), so the camera always ends off centre by
-			// the last offset.
+			// Jitters up to 0.06 around a fixed (0,0,-10), then comes back to it.
 			transform.position = new Vector3(0,0,-10)+new Vector3(Random.Range(-0.06f,0.06f), Random.Range(-0.06f,0.06f),0);
 			yield return new WaitForSeconds(0.01f);
 		}
+		transform.position = new Vector3(0,0,-10);
 	}
 }

@@ -215,7 +215,9 @@ public class GameTests : IDisposable
         EnemyControl enemy = Spawn<Enemy1Control>(0.6f);
         EnemyControl behind = Spawn<Enemy1Control>(-2.5f);
         Host.Do("tap", "Space");
+        Host.Do("tap", "Space");
         Engine.Run(0.2f);
+        Assert.Equal(1, Said("[sound] PlayAttack"));
         Assert.Equal(enemy.hp - 1, enemy._hp);
         Assert.Equal(behind.hp, behind._hp);
         Assert.Equal(0.2f, fighter._mana, 3);
