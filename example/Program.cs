@@ -210,9 +210,9 @@ public static class Host
         clips.AddClip("run", 0.6f, true);
         clips.AddClip("jump", 0.5f, false);
         // The combo's last clip lets no further press through, so it ends at attack3.
-        for (int i = 1; i <= 3; i++)
-            clips.AddClip("attack" + i, 0.35f, false, new[] { (0.15f, "CheckAttack"), (0.2f, "ChangIsAttack"), (0.35f, "OutAttack") }
-                .Where(e => i < 3 || e.Item2 != "ChangIsAttack").ToArray());
+        for (int i = 1; i <= 2; i++)
+            clips.AddClip("attack" + i, 0.35f, false, (0.15f, "CheckAttack"), (0.2f, "ChangIsAttack"), (0.35f, "OutAttack"));
+        clips.AddClip("attack3", 0.35f, false, (0.15f, "CheckAttack"), (0.35f, "OutAttack"));
         clips.AddClip("hit", 0.3f, false, (0.3f, "OutHit"));
         clips.AddClip("skill1", 0.5f, skill.Length == 0, skill.Select(e => (e.time, e.function)).ToArray());
         return fighter;
