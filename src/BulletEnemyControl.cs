@@ -24,7 +24,7 @@ public class BulletEnemyControl : MonoBehaviour
         {
             // The bullet is returned to the pool right after hitting, so it damages the player at
             // most once.
-            PlayerControl.InStance.hit(dame, transform.position);
+            PlayerControl.Instance.hit(dame, transform.position);
 
             Despawn();
         }

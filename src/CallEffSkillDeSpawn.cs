@@ -14,7 +14,7 @@ public class CallEffSkillDeSpawn : MonoBehaviour {
     {
         // Time is restored before the skill is called, so the skill starts at normal speed.
         Time.timeScale = 1;
-        PlayerControl.InStance.CallSkill1();
+        PlayerControl.Instance.CallSkill1();
         if (gameObject.activeInHierarchy)
             PoolManager.Pools["game"].Despawn(transform);
     }

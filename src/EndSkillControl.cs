@@ -6,7 +6,7 @@ public class EndSkillControl : MonoBehaviour {
     void DeSpawn()
     {
         // The player leaves its attack before this effect goes back to the pool.
-        PlayerControl.InStance.OutAttack();
+        PlayerControl.Instance.OutAttack();
         if (gameObject.activeInHierarchy)
             PoolManager.Pools["game"].Despawn(transform);
     }

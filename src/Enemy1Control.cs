@@ -20,7 +20,7 @@ public class Enemy1Control : EnemyControl {
     {
         if (stt == status.runtoplay)
         {
-            if (transform.position.x < PlayerControl.InStance.transform.position.x)
+            if (transform.position.x < PlayerControl.Instance.transform.position.x)
             {
                 // A zero rotation faces right and a 180 yaw faces left. Translate uses local
                 // space, so Vector2.right always moves it the way it faces.
@@ -35,7 +35,7 @@ public class Enemy1Control : EnemyControl {
 
             // Must match the 0.8 in Attack, or the enemy would stop and run again without ever
             // swinging.
-            if (Mathf.Abs(transform.position.x - PlayerControl.InStance.transform.position.x) <= 0.8f)
+            if (Mathf.Abs(transform.position.x - PlayerControl.Instance.transform.position.x) <= 0.8f)
             {
                 Attack();
             }
@@ -170,7 +170,7 @@ public class Enemy1Control : EnemyControl {
         {
             // Resetting here makes the next wander start toward ListPintRnd[0].
             countMoveRandom = 0;
-            if (Mathf.Abs(transform.position.x - PlayerControl.InStance.transform.position.x) > 0.8f)
+            if (Mathf.Abs(transform.position.x - PlayerControl.Instance.transform.position.x) > 0.8f)
             {
                 RunToPlayer();
             }
@@ -178,7 +178,7 @@ public class Enemy1Control : EnemyControl {
             {
                 stt = status.attack;
 
-                if (transform.position.x < PlayerControl.InStance.transform.position.x)
+                if (transform.position.x < PlayerControl.Instance.transform.position.x)
                 {
                     transform.eulerAngles = Vector2.zero;
                 }
@@ -200,7 +200,7 @@ public class Enemy1Control : EnemyControl {
         RaycastHit2D hit = Physics2D.Raycast(transform.position, transform.right, 0.81f, 1 << 8);
         if (hit.collider != null && hit.collider.tag == "Player")
         {
-            PlayerControl.InStance.hit(dame, transform.position);
+            PlayerControl.Instance.hit(dame, transform.position);
         }
     }
 

@@ -141,7 +141,7 @@ public class Enemy2Control : EnemyControl {
 
             stt = status.attack;
 
-            if (transform.position.x < PlayerControl.InStance.transform.position.x)
+            if (transform.position.x < PlayerControl.Instance.transform.position.x)
             {
                 transform.eulerAngles = Vector2.zero;
             }

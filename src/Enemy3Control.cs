@@ -21,7 +21,7 @@ public class Enemy3Control : EnemyControl {
     {
         if (stt == status.runtoplay)
         {
-            if (transform.position.x < PlayerControl.InStance.transform.position.x)
+            if (transform.position.x < PlayerControl.Instance.transform.position.x)
             {
                 transform.eulerAngles = Vector2.zero;
             }
@@ -33,7 +33,7 @@ public class Enemy3Control : EnemyControl {
             transform.Translate(Vector2.right * Time.smoothDeltaTime * speedMove);
 
             // Must match the 0.9 in Attack and in the wander check below.
-            if (Mathf.Abs(transform.position.x - PlayerControl.InStance.transform.position.x) <= 0.9f)
+            if (Mathf.Abs(transform.position.x - PlayerControl.Instance.transform.position.x) <= 0.9f)
             {
                 Attack();
             }
@@ -78,7 +78,7 @@ public class Enemy3Control : EnemyControl {
             }
             // Checked every wander frame, so a nearby player interrupts the route before its legs
             // are done.
-            if (Mathf.Abs(transform.position.x - PlayerControl.InStance.transform.position.x) <= 0.9f)
+            if (Mathf.Abs(transform.position.x - PlayerControl.Instance.transform.position.x) <= 0.9f)
             {
                 Attack();
             }
@@ -166,7 +166,7 @@ public class Enemy3Control : EnemyControl {
         {
             countMoveRandom = 0;
 
-            if (Mathf.Abs(transform.position.x - PlayerControl.InStance.transform.position.x) > 0.9f)
+            if (Mathf.Abs(transform.position.x - PlayerControl.Instance.transform.position.x) > 0.9f)
             {
                 RunToPlayer();
             }
@@ -174,7 +174,7 @@ public class Enemy3Control : EnemyControl {
             {
                 stt = status.attack;
 
-                if (transform.position.x < PlayerControl.InStance.transform.position.x)
+                if (transform.position.x < PlayerControl.Instance.transform.position.x)
                 {
                     transform.eulerAngles = Vector2.zero;
                 }
@@ -196,7 +196,7 @@ public class Enemy3Control : EnemyControl {
         RaycastHit2D hit = Physics2D.Raycast(transform.position, transform.right, 1.8f, 1 << 8);
         if (hit.collider != null && hit.collider.tag == "Player")
         {
-            PlayerControl.InStance.hit(dame, transform.position);
+            PlayerControl.Instance.hit(dame, transform.position);
         }
     }
 

@@ -29,7 +29,7 @@ public class Enemy4Control : EnemyControl
         {
             if (stt == status.runtoplay)
             {
-                if (transform.position.x < PlayerControl.InStance.transform.position.x)
+                if (transform.position.x < PlayerControl.Instance.transform.position.x)
                 {
                     // Facing is set by rotation, so Translate along local right always moves
                     // toward the player.
@@ -45,7 +45,7 @@ public class Enemy4Control : EnemyControl
                 
                 // 0.9 matches the distance test in Attack, so calling Attack here switches into
                 // the strike instead of restarting the chase.
-                if (Mathf.Abs(transform.position.x - PlayerControl.InStance.transform.position.x) <= 0.9f && _isJump == false)
+                if (Mathf.Abs(transform.position.x - PlayerControl.Instance.transform.position.x) <= 0.9f && _isJump == false)
                 {
                     Attack();
                 }
@@ -55,11 +55,11 @@ public class Enemy4Control : EnemyControl
                 // run starts.
                 if (checkJump == 1)
                 {
-                    if (Mathf.Abs(transform.position.x - PlayerControl.InStance.transform.position.x) > 5.2f)
+                    if (Mathf.Abs(transform.position.x - PlayerControl.Instance.transform.position.x) > 5.2f)
                     {
-                        if (Mathf.Abs(transform.position.x - PlayerControl.InStance.transform.position.x) < 6f && _isJump == false)
+                        if (Mathf.Abs(transform.position.x - PlayerControl.Instance.transform.position.x) < 6f && _isJump == false)
                         {
-                            Jump((int) Mathf.Sign(PlayerControl.InStance.transform.position.x - transform.position.x));
+                            Jump((int) Mathf.Sign(PlayerControl.Instance.transform.position.x - transform.position.x));
                         }
                     }
                     checkJump = 0;
@@ -198,14 +198,14 @@ public class Enemy4Control : EnemyControl
         if (stt != status.die)
         {
             countMoveRandom = 0;
-            if (Mathf.Abs(transform.position.x - PlayerControl.InStance.transform.position.x) > 0.9f)
+            if (Mathf.Abs(transform.position.x - PlayerControl.Instance.transform.position.x) > 0.9f)
             {
                 RunToPlayer();
             }
             else
             {
                 stt = status.attack;
-                if (transform.position.x < PlayerControl.InStance.transform.position.x)
+                if (transform.position.x < PlayerControl.Instance.transform.position.x)
                 {
                     transform.eulerAngles = Vector2.zero;
                 }
@@ -229,7 +229,7 @@ public class Enemy4Control : EnemyControl
         {
             if (_Check.collider.tag == "Player")
             {
-                PlayerControl.InStance.hit(dame, transform.position);
+                PlayerControl.Instance.hit(dame, transform.position);
             }
         }
     }

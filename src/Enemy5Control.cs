@@ -41,7 +41,7 @@ public class Enemy5Control : EnemyControl
         {
             countMoveRandom = 0;
             stt = status.attack;
-            if (transform.position.x < PlayerControl.InStance.transform.position.x)
+            if (transform.position.x < PlayerControl.Instance.transform.position.x)
             {
                 transform.eulerAngles = Vector2.zero;
             }
@@ -51,7 +51,7 @@ public class Enemy5Control : EnemyControl
             }
 
             // Beyond 1.5 units it plays attack2; closer in, it plays attack1.
-            if (Mathf.Abs(transform.position.x - PlayerControl.InStance.transform.position.x) > 1.5f)
+            if (Mathf.Abs(transform.position.x - PlayerControl.Instance.transform.position.x) > 1.5f)
             {
                 _ani.Play("attack2", 0, 0);
             }
@@ -69,7 +69,7 @@ public class Enemy5Control : EnemyControl
         {
             if (_Check.collider.tag == "Player")
             {
-                PlayerControl.InStance.hit(dame, transform.position);
+                PlayerControl.Instance.hit(dame, transform.position);
             }
         }
     }

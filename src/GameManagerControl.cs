@@ -137,31 +137,31 @@ public class GameManagerControl : MonoBehaviour
     
     public void MoveLeft()
     {
-        PlayerControl.InStance.MoveLeft();
+        PlayerControl.Instance.MoveLeft();
     }
     
     public void MoveRight()
     {
-        PlayerControl.InStance.MoveRight();
+        PlayerControl.Instance.MoveRight();
     }
     
     public void OutMove()
     {
-        PlayerControl.InStance.OutMove();
+        PlayerControl.Instance.OutMove();
     }
     
     public void Attack()
     {
-        PlayerControl.InStance.Attack();
+        PlayerControl.Instance.Attack();
     }
     
     public void Skill()
     {
-        PlayerControl.InStance.Skill1();
+        PlayerControl.Instance.Skill1();
     }
     
     public void jump()
     {
-        PlayerControl.InStance.Jump();
+        PlayerControl.Instance.Jump();
     }
 }

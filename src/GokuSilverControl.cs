@@ -41,7 +41,7 @@ public class GokuSilverControl : PlayerControl
 						{
 							_enemy.hit(5, transform.position);
 							ListEnemySkill.Add(_enemy);
-							ShakeCameraControl.Instace.Shake();
+							ShakeCameraControl.Instance.Shake();
 						}
 					}
 				}

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class PlayerControl : MonoBehaviour {
-	public static PlayerControl InStance;
+	public static PlayerControl Instance;
 	public Animator _ani;
 	public Rigidbody2D _rig;
 	protected bool skill1;
@@ -28,7 +28,7 @@ public class PlayerControl : MonoBehaviour {
 	#endregion
 	// Use this for initialization
 	void Awake(){
-		InStance = this;
+		Instance = this;
 	}
 	void Start () {
 		DoStart ();
@@ -161,7 +161,7 @@ public class PlayerControl : MonoBehaviour {
 			if(_mana > mana){
 				_mana = mana;	
 			}
-			ShakeCameraControl.Instace.Shake();
+			ShakeCameraControl.Instance.Shake();
 			manabar.ChangeValue(_mana/mana);
 			//attack
 			for(int i = 0; i < hit.Length; i++){
@@ -229,7 +229,7 @@ public class PlayerControl : MonoBehaviour {
 			GameManagerControl.Instance.Lose();
 		}else{
 			
-			ShakeCameraControl.Instace.Shake();
+			ShakeCameraControl.Instance.Shake();
 		}
 	}
 	public void OutHit(){

@@ -2,11 +2,11 @@ using UnityEngine;
 using System.Collections;
 
 public class ShakeCameraControl : MonoBehaviour {
-	public static ShakeCameraControl Instace;
+	public static ShakeCameraControl Instance;
 	
 	// Use this for initialization
 	void Start () {
-		Instace = this;
+		Instance = this;
 	}
 	
 	/// <summary>
@@ -14,10 +14,10 @@ public class ShakeCameraControl : MonoBehaviour {
 	/// </summary>
 	public void Shake(){
 		enabled = true;
-		StopCoroutine ("SkakeLoop");
-		StartCoroutine ("SkakeLoop");
+		StopCoroutine ("ShakeLoop");
+		StartCoroutine ("ShakeLoop");
 	}
-	IEnumerator SkakeLoop(){
+	IEnumerator ShakeLoop(){
 		for(int i = 0; i < 10; i++){
 			// Jitters up to 0.06 around a fixed (0,0,-10), then comes back to it.
 			transform.position = new Vector3(0,0,-10)+new Vector3(Random.Range(-0.06f,0.06f), Random.Range(-0.06f,0.06f),0);

@@ -44,7 +44,7 @@ public class GameTests : IDisposable
     {
         Host.Do("click", select);
         Engine.Step();
-        return PlayerControl.InStance;
+        return PlayerControl.Instance;
     }
 
     /// <summary>The game with its fighter started and the wave taken away.</summary>
