@@ -64,7 +64,7 @@ public class GameManagerControl : MonoBehaviour
         countEnemy = _pos.Length;
         for (int i = 0; i < _pos.Length; i++)
         {
-            var _enemy = Instantiate(Enemy[System.Convert.ToInt32(_pos[i].ToString())]);
+            var _enemy = Instantiate(Enemy[System.Convert.ToInt32(_pos[i])]);
             if (UnityEngine.Random.Range(0, 2) == 0)
             {
                 // Spawns just off-screen on a random side, at x from 5.1 to 5.4.

@@ -88,7 +88,7 @@ public class MenuStartControl : MonoBehaviour
                 resultCallback = res =>
                 {
                     // Only a Finished result unlocks it; a skipped or failed video does not.
-                    if (res.ToString() == "Finished")
+                    if (res == ShowResult.Finished)
                     {
                         PlayerPrefs.SetInt("unlock1", 1);
                         ShowAds.SetActive(false);
