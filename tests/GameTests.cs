@@ -83,7 +83,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void J1_OpeningSetsUpTheSdkAndAdsOnceAndPlaysTheMusic()
+    public void OpeningSetsUpTheSdkAndAdsOnceAndPlaysTheMusic()
     {
         typeof(MenuStartControl).GetField("count", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
         output.GetStringBuilder().Clear();
@@ -98,7 +98,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void J2_PlayOpensAndCloseSelectPlayShutsTheFighterPanel()
+    public void PlayOpensAndCloseSelectPlayShutsTheFighterPanel()
     {
         Host.Do("click", "Play");
         Assert.True(Menu.plSlnv.activeSelf);
@@ -107,7 +107,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void J3_FirstFighterStartsTheGame()
+    public void FirstFighterStartsTheGame()
     {
         PlayerControl fighter = Play();
         Assert.Equal("PlayGame", Engine.scene);
@@ -115,7 +115,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void J4_FinishedVideoUnlocksTheSecondFighter()
+    public void FinishedVideoUnlocksTheSecondFighter()
     {
         Host.Do("click", "selectnv2");
         Assert.True(Menu.ShowAds.activeSelf);
@@ -142,7 +142,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void J5_SoundTogglesMusicEffectsAndIcon()
+    public void SoundTogglesMusicEffectsAndIcon()
     {
         Host.Do("click", "Sound");
         Assert.Equal("7", Menu._sound.spriteName);
@@ -156,7 +156,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void J6_RateAndMoreGameOpenTheirStorePages()
+    public void RateAndMoreGameOpenTheirStorePages()
     {
         Host.Do("click", "Rate");
         Host.Do("click", "MoreGame");
@@ -165,7 +165,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void J7_MapStartPlacesTheFighterAndTheFirstWaveOffScreen()
+    public void MapStartPlacesTheFighterAndTheFirstWaveOffScreen()
     {
         PlayerControl fighter = Play();
         Assert.Equal("6040", Game.ava.spriteName);
@@ -177,7 +177,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void J8_MovingRunsFacesAndStaysOnScreen()
+    public void MovingRunsFacesAndStaysOnScreen()
     {
         PlayerControl fighter = Arena();
         Host.Do("press", "Right");
@@ -195,7 +195,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void J9_JumpRisesAndLands()
+    public void JumpRisesAndLands()
     {
         PlayerControl fighter = Arena();
         Host.Do("tap", "Up");
@@ -208,7 +208,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void J10_AttackHitsTheEnemyAheadGivesManaAndShakes()
+    public void AttackHitsTheEnemyAheadGivesManaAndShakes()
     {
         PlayerControl fighter = Arena();
         fighter._mana = 0;
@@ -239,7 +239,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void J11_FirstFighterSkillFreezesThenBeamsEveryEnemyOnItsLine()
+    public void FirstFighterSkillFreezesThenBeamsEveryEnemyOnItsLine()
     {
         PlayerControl fighter = Arena();
         EnemyControl near = Spawn<Enemy1Control>(2), far = Spawn<Enemy1Control>(4);
@@ -266,7 +266,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void J12_SecondFighterDashesAndHitsEachEnemyOnce()
+    public void SecondFighterDashesAndHitsEachEnemyOnce()
     {
         PlayerPrefs.SetInt("unlock1", 1);
         PlayerControl fighter = Arena("selectnv2");
@@ -280,7 +280,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void J13_BeingHitLowersHpAndAtZeroShowsTheLosePanel()
+    public void BeingHitLowersHpAndAtZeroShowsTheLosePanel()
     {
         PlayerControl fighter = Arena();
         Spawn<Enemy1Control>(0.7f);
@@ -304,7 +304,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void J14_MeleeEnemyChasesIntoReachAndStrikes()
+    public void MeleeEnemyChasesIntoReachAndStrikes()
     {
         PlayerControl fighter = Arena();
         EnemyControl enemy = Spawn<Enemy3Control>(3);
@@ -328,7 +328,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void J15_RangedEnemyShootsAndTheBulletHurtsOnceThenGoesBackToThePool()
+    public void RangedEnemyShootsAndTheBulletHurtsOnceThenGoesBackToThePool()
     {
         PlayerControl fighter = Arena();
         fighter.transform.position = new Vector2(-3, 0);
@@ -350,7 +350,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void J16_HitEnemyShowsItsBarIsKnockedBackAndDiesAtZero()
+    public void HitEnemyShowsItsBarIsKnockedBackAndDiesAtZero()
     {
         PlayerControl fighter = Arena();
         EnemyControl enemy = Spawn<Enemy1Control>(0.6f);
@@ -391,7 +391,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void J17_ClearedWavesLoadTheNextAndThenTheWinPanel()
+    public void ClearedWavesLoadTheNextAndThenTheWinPanel()
     {
         Play();
         Assert.Single(Enemies);
@@ -431,7 +431,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void J18_ReplayNextMapAndHome()
+    public void ReplayNextMapAndHome()
     {
         GameManagerControl.mapIndex = 2;
         Play();
